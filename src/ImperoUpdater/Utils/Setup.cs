@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Xml;
+
+namespace ImperoUpdater.Utils
+{
+	/// <summary>
+	/// Classe di gestione del file impostazioni.
+	/// </summary>
+	public class Setup
+	{
+		public static string startupPath;
+		private string m_url = "";
+		private string m_client = "";
+		private int m_currentVersion = 0;
+		public string url
+		{
+			get{return m_url;}
+			set{m_url = value;}
+		}
+
+		public int currentVersion
+		{
+			get{return m_currentVersion;}
+			set{m_currentVersion = value;}
+		}
+		public string client
+		{
+			get{return m_client;}
+			set{m_client = value;}
+		}
+
+
+		/// <summary>
+		/// Costruttore.
+		/// </summary>
+		public Setup()
+		{
+			//Apro il file delle impostazioni
+			if(!System.IO.File.Exists(startupPath + "\\init.xml"))
+				Msgs.showCriticalError("File di configurazione inesistente.", "Errore critico");
+			XmlTextReader xmlDocument = new XmlTextReader(startupPath + "\\init.xml");
+			xmlDocument.XmlResolver = null;
+			xmlDocument.Read();//Salto inizio
+			xmlDocument.Read();//Salto l'intestazione
+			xmlDocument.Read();//salto la tabulazione
+			m_url = xmlDocument.GetAttribute("url");
+			m_currentVersion = Convert.ToInt32(xmlDocument.GetAttribute("curver"));
+			m_client = xmlDocument.GetAttribute("client");
+			xmlDocument.Close();
+		}
+
+		public void save()
+		{
+			StreamWriter fp = new StreamWriter(startupPath + "\\init.xml", false, Encoding.UTF8);
+			fp.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
+			fp.WriteLine();
+			fp.WriteLine("<setup url=\"" + url + "\" curver=\"" + currentVersion.ToString() + "\" client=\"" + client + "\"/>");
+			fp.Close();
+		}
+	}
+}
