@@ -215,6 +215,7 @@ namespace ImperoUpdater
 			else
 			{
 				//Quando ho terminato,procedo alla fase di scompressione.
+				vai();
 				scomprimi();
 				//...e al successivo aggiustamento del file di setup.
 				aggiornaSetup();
