@@ -1,6 +1,5 @@
 // Stand-in: sostituto minimo del componente di download esterno WebDownload, che non si
 // puo' avere. Ha solo i membri che Aggiorna usa e scarica davvero con WebRequest (http:, file:).
-using System;
 using System.IO;
 using System.Net;
 using System.Threading;
