@@ -18,8 +18,8 @@ public class AggiornaTest
 		string cartella = Path.Combine(radice, "installazione");
 		Directory.CreateDirectory(cartella);
 		Directory.CreateDirectory(Path.Combine(radice, "server/updater"));
-		creaPatch(Path.Combine(radice, "server/updater/1.zip"), "comune.txt", "uno.txt");
-		creaPatch(Path.Combine(radice, "server/updater/2.zip"), "comune.txt", "../fuori.txt");
+		creaPatch(Path.Combine(radice, "server/updater/1.zip"), "comune.txt", "uno.txt", "cartella/", "cartella/dentro.txt");
+		creaPatch(Path.Combine(radice, "server/updater/2.zip"), "comune.txt", "../fuori.txt", "nuova/sotto.txt");
 		//Parto dall'init.xml che accompagna l'eseguibile
 		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "init.xml"), Path.Combine(cartella, "init.xml"));
 		Setup.startupPath = cartella;
@@ -30,10 +30,19 @@ public class AggiornaTest
 
 		Debug console = new Debug();
 		console.Show();
-		Application.Run(new Aggiorna(0, 2, console));
+		Aggiorna aggiorna = new Aggiorna(0, 2, console);
+		//Se l'aggiornamento si blocca chiudo le finestre: le verifiche che seguono falliscono
+		Timer limite = new Timer();
+		limite.Interval = 20000;
+		limite.Tick += delegate { console.Close(); aggiorna.Close(); };
+		limite.Start();
+		Application.Run(aggiorna);
+		limite.Stop();
 
 		Assert.Equal("1.zip", File.ReadAllText(Path.Combine(cartella, "uno.txt")));
 		Assert.Equal("2.zip", File.ReadAllText(Path.Combine(cartella, "comune.txt")));
+		Assert.Equal("1.zip", File.ReadAllText(Path.Combine(cartella, "cartella", "dentro.txt")));
+		Assert.Equal("2.zip", File.ReadAllText(Path.Combine(cartella, "nuova", "sotto.txt")));
 		Assert.False(File.Exists(Path.Combine(radice, "fuori.txt")));
 		Assert.True(console.lista.GetItemChecked(0) && console.lista.GetItemChecked(1));
 		Setup letto = new Setup();

@@ -239,36 +239,44 @@ namespace ImperoUpdater
 			//controllo i files zip scaricati e li scompatto nella cartella tmp/
 			for(int i=currentVersion+1; i<=lastVersion; i++)
 			{
-				ZipInputStream s = new ZipInputStream(File.OpenRead(Setup.startupPath+"\\tmp\\"+i.ToString()+".zip"));
-				ZipEntry theEntry;
-				while ((theEntry = s.GetNextEntry()) != null)
+				using(ZipInputStream s = new ZipInputStream(File.OpenRead(Setup.startupPath+"\\tmp\\"+i.ToString()+".zip")))
 				{
-					string destinazione = Setup.startupPath+"\\"+theEntry.Name;
-					//Estraggo solo i files che restano nella cartella di installazione
-					if(!staNellaCartella(Setup.startupPath+"\\", destinazione))
-						continue;
-					//Se i files esistono li cancello
-					if(File.Exists(destinazione))
-						File.Delete(destinazione);
-					FileStream streamWriter = File.Create(destinazione);
-					int size;
-					byte[] data = new byte[2048];
-					while(true)
+					ZipEntry theEntry;
+					while ((theEntry = s.GetNextEntry()) != null)
 					{
-						size = s.Read(data, 0, data.Length);
-						if (size > 0) 
+						string destinazione = Setup.startupPath+"\\"+theEntry.Name;
+						//Estraggo solo i files che restano nella cartella di installazione
+						if(!staNellaCartella(Setup.startupPath+"\\", destinazione))
+							continue;
+						//Creo le cartelle che mancano; le voci di sola cartella non hanno altro da estrarre
+						Directory.CreateDirectory(Path.GetDirectoryName(destinazione));
+						if(theEntry.IsDirectory)
+							continue;
+						//Se i files esistono li cancello
+						if(File.Exists(destinazione))
+							File.Delete(destinazione);
+						using(FileStream streamWriter = File.Create(destinazione))
 						{
-							streamWriter.Write(data, 0, size);
-						} 
-						else 
-						{
-							break;
+							int size;
+							byte[] data = new byte[2048];
+							while(true)
+							{
+								size = s.Read(data, 0, data.Length);
+								if (size > 0) 
+								{
+									streamWriter.Write(data, 0, size);
+								} 
+								else 
+								{
+									break;
+								}
+							}
+							streamWriter.Close();
 						}
-					}
-					streamWriter.Close();
 
+					}
+					s.Close();
 				}
-				s.Close();
 			}
 
 			//Aggiorno l'iterfaccia grafica
