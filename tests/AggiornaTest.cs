@@ -67,8 +67,8 @@ public class AggiornaTest
 			}
 		};
 		timer.Start();
-		//Dopo il messaggio il costruttore prosegue e non trova il file
-		Assert.Throws<FileNotFoundException>(() => new Setup());
+		//Dopo il messaggio il costruttore si ferma senza leggere nulla
+		Assert.Equal("", new Setup().url);
 		timer.Stop();
 		//Smaltisco l'uscita chiesta da Application.Exit, che chiuderebbe il prossimo Application.Run
 		Application.DoEvents();

@@ -17,6 +17,9 @@ namespace ImperoUpdater
 		{
 			Setup.startupPath = Application.StartupPath;
 			setup = new Setup();
+			//Senza init.xml l'errore critico e' gia' stato mostrato: termino
+			if(setup.url == "")
+				return;
 			//Chiedo al server l'ultima versione disponibile
 			int ultimaVersione = Convert.ToInt32(new WebClient().DownloadString(setup.url + "/updater/version.txt").Trim());
 			if(ultimaVersione <= setup.currentVersion)

@@ -39,7 +39,11 @@ namespace ImperoUpdater.Utils
 		{
 			//Apro il file delle impostazioni
 			if(!System.IO.File.Exists(startupPath + "\\init.xml"))
+			{
+				//Application.Exit non ferma il costruttore: senza file non leggo nulla
 				Msgs.showCriticalError("File di configurazione inesistente.", "Errore critico");
+				return;
+			}
 			XmlTextReader xmlDocument = new XmlTextReader(startupPath + "\\init.xml");
 			xmlDocument.XmlResolver = null;
 			xmlDocument.Read();//Salto inizio
