@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security;
 using System.Text;
 using System.Xml;
 
@@ -60,7 +61,7 @@ namespace ImperoUpdater.Utils
 			StreamWriter fp = new StreamWriter(startupPath + "\\init.xml", false, Encoding.UTF8);
 			fp.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
 			fp.WriteLine();
-			fp.WriteLine("<setup url=\"" + url + "\" curver=\"" + currentVersion.ToString() + "\" client=\"" + client + "\"/>");
+			fp.WriteLine("<setup url=\"" + SecurityElement.Escape(url) + "\" curver=\"" + currentVersion.ToString() + "\" client=\"" + SecurityElement.Escape(client) + "\"/>");
 			fp.Close();
 		}
 	}
