@@ -53,7 +53,7 @@ namespace ImperoUpdater
 			this.currentVersion = currentVersion;
 			this.lastVersion = lastVersion;
 
-			//Aggiorno l'i'interfaccia grafica
+			//Aggiorno l'interfaccia grafica
 			chk1.Text = "Download da versione "+currentVersion.ToString()+" a versione "+lastVersion.ToString()+".";
 			
 			//Procedo
@@ -159,7 +159,7 @@ namespace ImperoUpdater
 			}
 
 			//Salve in un array il contenuto della lista contando i files
-			lista = (string[])listaDaScaricare.ToArray(Type.GetType("System.String"));
+			lista = (string[])listaDaScaricare.ToArray(typeof(string));
 		
 			//Simulo la ricezione del messaggio indicante la fine del trasferimento per
 			//iniziare il download.
@@ -236,7 +236,7 @@ namespace ImperoUpdater
 
 		private void scomprimi()
 		{
-			//controllo i files zip scaricati e li scompatto nella cartella tmp/
+			//controllo i files zip scaricati e li scompatto nella cartella di installazione
 			for(int i=currentVersion+1; i<=lastVersion; i++)
 			{
 				using(ZipInputStream s = new ZipInputStream(File.OpenRead(Setup.startupPath+"\\tmp\\"+i.ToString()+".zip")))
@@ -279,7 +279,7 @@ namespace ImperoUpdater
 				}
 			}
 
-			//Aggiorno l'iterfaccia grafica
+			//Aggiorno l'interfaccia grafica
 			chk2.Checked = true;
 		}
 
