@@ -39,21 +39,21 @@ namespace ImperoUpdater.Utils
 		public Setup()
 		{
 			//Apro il file delle impostazioni
-			if(!System.IO.File.Exists(startupPath + "\\init.xml"))
+			if(!File.Exists(startupPath + "\\init.xml"))
 			{
 				//Application.Exit non ferma il costruttore: senza file non leggo nulla
 				Msgs.showCriticalError("File di configurazione inesistente.", "Errore critico");
 				return;
 			}
-			XmlTextReader xmlDocument = new XmlTextReader(startupPath + "\\init.xml");
-			xmlDocument.XmlResolver = null;
-			xmlDocument.Read();//Salto inizio
-			xmlDocument.Read();//Salto l'intestazione
-			xmlDocument.Read();//salto la tabulazione
-			m_url = xmlDocument.GetAttribute("url");
-			m_currentVersion = Convert.ToInt32(xmlDocument.GetAttribute("curver"));
-			m_client = xmlDocument.GetAttribute("client");
-			xmlDocument.Close();
+			XmlTextReader xmlReader = new XmlTextReader(startupPath + "\\init.xml");
+			xmlReader.XmlResolver = null;
+			xmlReader.Read();//Salto inizio
+			xmlReader.Read();//Salto l'intestazione
+			xmlReader.Read();//salto la tabulazione
+			m_url = xmlReader.GetAttribute("url");
+			m_currentVersion = Convert.ToInt32(xmlReader.GetAttribute("curver"));
+			m_client = xmlReader.GetAttribute("client");
+			xmlReader.Close();
 		}
 
 		public void save()
